@@ -18,6 +18,7 @@ public class ComicPlayerTests : IDisposable {
 	
 	public ComicPlayerTests() {
 		Scene.AddRenderer(victoryScreenBlackBackground, null);
+		secondaryAudio.mute = false;
 		player = Scene.CreateComicPlayer("ComicPlayer", gameCamera, uiCamera, victoryScreenBlackBackground);
 		Host.RunFrame(frameSeconds);
 	}

@@ -15,7 +15,7 @@ public class EngineScriptsTests {
 		Host.RunFrame(0.25f);
 		
 		Assert.Equal(new Color(1, 1, 1, 1), material.color);
-		Assert.Equal(RenderQueue.Geometry + 3, material.renderQueue);
+		Assert.Equal(2003, material.renderQueue);
 		Object.Destroy(go);
 	}
 	
