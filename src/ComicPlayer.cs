@@ -235,6 +235,7 @@ public class ComicPlayer : MonoBehaviour
 				
 				if(comicDeltaT > 2.0f) {
 					fStartTime = Time.realtimeSinceStartup;
+					fPauseTimeAccumulated = 0.0f;
 					lateComicFadeStage = false;
 					
 					backgroundMaterialObject.renderer.material = tempBackgroundMaterial;

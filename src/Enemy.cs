@@ -181,7 +181,7 @@ public class Enemy {
 	}
 	
 	public void Clear() {
-		// Releases the current index into the animated pool.
-		enemyInfo.enemyPool.ReleaseObject(pooledEnemyIndex);
+		// Releases the current index into the pool the current object came from.
+		(isStaticMesh ? enemyInfo.staticEnemyPool : enemyInfo.enemyPool).ReleaseObject(pooledEnemyIndex);
 	}
 }

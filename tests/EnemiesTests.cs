@@ -101,6 +101,12 @@ public class EnemiesTests {
 		Assert.True(second.enemyObject.active);
 		enemies.Update(8.1f, 0.5f, out time, out weight);
 		Assert.Same(firstAnimated, third.enemyObject);
+		
+		// An enemy passed in one step, before its attack window, goes back to the static pool.
+		GameObject skippedStatic = enemies.InsertEnemy(curve, 12.0f, false).enemyObject;
+		enemies.Update(15.0f, 0.5f, out time, out weight);
+		enemies.Update(15.0f, 0.5f, out time, out weight);
+		Assert.False(skippedStatic.active);
 	}
 	
 	[Fact]
