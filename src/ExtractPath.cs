@@ -17,7 +17,7 @@ public class ExtractPath : MonoBehaviour {
 				// Rounds down to the first index of the triangle containing i.
 				int triangleIndex = i / 3 * 3;
 				for (int j = 0; j < 3; j++) {
-					int xvert = (int) triangles[triangleIndex + j];
+					int xvert = triangles[triangleIndex + j];
 					if (xvert != lastIndex) {
 						Vector3 testDir = vertices[xvert] - vertices[lastIndex];
 						testDir.Normalize();
