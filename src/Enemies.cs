@@ -79,9 +79,8 @@ public class Enemies {
 		// Normalize probabilities
 		for(int i=0;i<levelEnemyInfos.Length;i++)
 		{
-			GameEnemyInfo gameEnemyInfo = enemyInfos[i];
 			// Dividing by the sum makes the cumulative total reach 1 for InsertEnemy.
-			gameEnemyInfo.probability /= sumOfProbabilities;
+			enemyInfos[i].probability /= sumOfProbabilities;
 		}
 	}
 	
@@ -116,7 +115,7 @@ public class Enemies {
 		// inserted in increasing offset.
 		if (enemies.Count > 0) {
 			Enemy enemy = GetEnemy(0);
-			if (enemy.offset < (currentOffset + -2.5f)) {
+			if (enemy.offset < (currentOffset - 2.5f)) {
 				enemies.Remove(enemy);
 				enemy.Clear();
 			}
