@@ -9,7 +9,7 @@ public class ExtractPath : MonoBehaviour {
 	/// </summary>
 	private static bool FindNext(Vector3[] vertices, int[] triangles, ref int lastIndex, ref Vector3 lastDir) {
 		bool foundOne = false;
-		int tmp = -1;
+		int bestIndex = -1;
 		float bestCosBetw = 0.0f;
 		Vector3 bestDir = lastDir;
 		for (int i = 0; i < triangles.Length; i++) {
@@ -24,7 +24,7 @@ public class ExtractPath : MonoBehaviour {
 						float cosBetw = Vector3.Dot(testDir, lastDir);
 						if (cosBetw > 0.7f && cosBetw > bestCosBetw) {
 							foundOne = true;
-							tmp = xvert;
+							bestIndex = xvert;
 							bestCosBetw = cosBetw;
 							bestDir = testDir;
 						}
@@ -34,7 +34,7 @@ public class ExtractPath : MonoBehaviour {
 		}
 		
 		if (foundOne) {
-			lastIndex = tmp;
+			lastIndex = bestIndex;
 			lastDir = bestDir;
 		}
 		
@@ -106,11 +106,11 @@ public class ExtractPath : MonoBehaviour {
 		ok = true;
 		beginSide = endSide = width;
 		
-		ArrayList tmpArrayList = new ArrayList();
-		ArrayList dirTmpArrList = new ArrayList();
+		ArrayList pathPoints = new ArrayList();
+		ArrayList pathNormals = new ArrayList();
 		while (ok)
 		{
-			tmpArrayList.Add(v[startIndex]);
+			pathPoints.Add(v[startIndex]);
 			
 			int oldIndex = startIndex;
 			ok = FindNext(v, t, ref startIndex, ref dir1);
@@ -121,8 +121,8 @@ public class ExtractPath : MonoBehaviour {
 			
 			
 			
-			dirTmpArrList.Add(Vector3.Cross(width, dir1));
-			if (tmpArrayList.Count == 1) {
+			pathNormals.Add(Vector3.Cross(width, dir1));
+			if (pathPoints.Count == 1) {
 				beginSide = width;
 			}
 			endSide = width;
@@ -132,12 +132,12 @@ public class ExtractPath : MonoBehaviour {
 		Matrix4x4 mat = meshGO.transform.localToWorldMatrix.inverse;//matrix to transform in starting object space.
 		
 		//And handle the spaces.
-		path = new Vector3[tmpArrayList.Count];
-		normals = new Vector3[tmpArrayList.Count];
-		for (int i = 0; i < tmpArrayList.Count; i++)
+		path = new Vector3[pathPoints.Count];
+		normals = new Vector3[pathPoints.Count];
+		for (int i = 0; i < pathPoints.Count; i++)
 		{
-			path[i] = mat.MultiplyPoint( (Vector3) tmpArrayList[i]);
-			normals[i] = mat.MultiplyVector(((Vector3) dirTmpArrList[i]));
+			path[i] = mat.MultiplyPoint( (Vector3) pathPoints[i]);
+			normals[i] = mat.MultiplyVector(((Vector3) pathNormals[i]));
 		}
 		
 		//it is like a direction vector in the end...
